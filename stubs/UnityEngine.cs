@@ -228,7 +228,7 @@ namespace UnityEngine
 			loading = true;
 			build();
 			loading = false;
-			foreach (var g in GameObject.all.ToList())
+			foreach (var g in GameObject.all.Where(g => g.transform.parent == null).ToList())
 				g.Refresh();
 		}
 
