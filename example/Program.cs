@@ -93,5 +93,6 @@ void Show()
 	Console.WriteLine($"minimap target: {(mapTarget ? mapTarget.name : "none")}, camera target: {(m.carCam.playerCar ? m.carCam.playerCar.gameObject.name : "none")}");
 	Console.WriteLine($"map icon: {scene.mapIcon.visible}, arrow: {scene.mapIcon.arrow}");
 	Console.WriteLine($"marker: {scene.marker.textObject.text} at {scene.marker.transform.position}, fixed camera facing: {scene.fixedCam.transform.rotation.eulerAngles}");
+	Console.WriteLine($"parked car: at {scene.fixedCam.player.position}, facing {scene.fixedCam.player.rotation.eulerAngles}");
 	Console.WriteLine("scene: " + string.Join(", ", Host.objects.Where(g => g.transform.parent == null && !g.isPrefab).Select(g => g.name)));
 }

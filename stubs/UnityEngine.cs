@@ -301,7 +301,7 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			Vector3 d = target.position - position;
-			rotation = Quaternion.EulerRotation(new Vector3(-MathF.Atan2(d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)), MathF.Atan2(d.x, d.z), 0));
+			rotation = Quaternion.Euler(new Vector3(-MathF.Atan2(d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)), MathF.Atan2(d.x, d.z), 0) * (180 / MathF.PI));
 		}
 	}
 
@@ -332,11 +332,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles;
 		public static Quaternion identity => new Quaternion();
 
-		public static Quaternion EulerRotation(Vector3 radians)
-		{
-			Vector3 d = radians * (180 / MathF.PI);
-			return new Quaternion { eulerAngles = new Vector3(Wrap(d.x), Wrap(d.y), Wrap(d.z)) };
-		}
+		public static Quaternion Euler(Vector3 degrees) => new Quaternion { eulerAngles = new Vector3(Wrap(degrees.x), Wrap(degrees.y), Wrap(degrees.z)) };
 
 		static float Wrap(float degrees) => (degrees % 360 + 360) % 360;
 	}

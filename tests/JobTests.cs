@@ -231,12 +231,15 @@ public class JobTests : FreshRun
 	[Fact]
 	public void SavedPlayerDataComesBackInALaterRun()
 	{
-		PlayerInfo.totalCash = 999;
-		PlayerInfo.soundOnn = false;
-		PlayerInfo.Init();
 		Assert.Equal((0, 0, 0f, 1, true, false), (PlayerInfo.totalCash, PlayerInfo.currentVehicle, PlayerInfo.kilometers,
 			PlayerInfo.currentUnlockedLevel, PlayerInfo.soundOnn, PlayerInfo.rateMeShown));
 		Assert.Equal(new int[3], PlayerInfo.unlockedVehicles);
+
+		// Progress not yet saved outlives the next vehicle, whose police lights start.
+		(PlayerInfo.totalCash, PlayerInfo.soundOnn) = (999, false);
+		Play(3);
+		Frames(1);
+		Assert.Equal((999, false), (PlayerInfo.totalCash, PlayerInfo.soundOnn));
 
 		(PlayerInfo.totalCash, PlayerInfo.currentVehicle, PlayerInfo.kilometers) = (350, 1, 2.5f);
 		(PlayerInfo.currentUnlockedLevel, PlayerInfo.soundOnn, PlayerInfo.rateMeShown) = (3, false, true);
@@ -303,7 +306,7 @@ public class JobTests : FreshRun
 		GameObject parked = Scene.Named("ParkedCar");
 		parked.SetActive(false);
 		Assert.Equal(new Vector3(536, 51, 738), parked.transform.position);
-		Assert.Equal(Quaternion.EulerRotation(new Vector3(0, 180, 0)), parked.transform.rotation);
+		Assert.Equal(new Vector3(0, 180, 0), parked.transform.rotation.eulerAngles);
 		Assert.Equal(0.05f, parked.GetComponent<Rigidbody>().drag);
 		Assert.Equal(0.1f, parked.GetComponent<Rigidbody>().angularDrag);
 	}

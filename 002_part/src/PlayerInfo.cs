@@ -15,6 +15,7 @@ public static class PlayerInfo {
 	public static int totalCash = 0;
 	public static int totalVehicles = 2;
 	public static int fuelValue = 100;
+	private static bool savedValuesLoaded = false;
 
 
 	private const string CURRENT_PLAY_KEY = "CurrentPlay";
@@ -31,6 +32,10 @@ public static class PlayerInfo {
 
 	public static void Init()
 	{
+		// Loads once a run, so progress not yet saved is not overwritten by a later call.
+		if (savedValuesLoaded)
+			return;
+		savedValuesLoaded = true;
 		GetSavedValued ();
 	}
 

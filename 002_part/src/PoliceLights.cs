@@ -12,8 +12,7 @@ public class PoliceLights : MonoBehaviour {
 	// Use this for initialization
 
 	void Start () {
-		// Reloads saved values each time a light starts, so a changed sound setting is picked up
-		// only if it was saved first.
+		// Loads saved values when the first light starts; later calls keep the values in memory.
 		PlayerInfo.Init ();
 		siren = gameObject.GetComponent<Light> ();
 	}

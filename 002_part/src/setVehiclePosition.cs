@@ -17,7 +17,7 @@ public class setVehiclePosition : MonoBehaviour {
     void OnDisable()
     {
         vehicle.position = new Vector3(536, 51, 738);
-        vehicle.rotation = Quaternion.EulerRotation(new Vector3(0, 180, 0));
+        vehicle.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
         rb.drag = 0.05f;
         rb.angularDrag = 0.1f;
     }
