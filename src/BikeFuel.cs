@@ -80,7 +80,7 @@ public class BikeFuel : MonoBehaviour
 			//for fuel decrement
 			if(vehicleSpeed > 1){
 				if(powerShift > 0){
-			powerShift = powerShift-(Time.deltaTime);
+			powerShift = powerShift-Time.deltaTime;
 					
 					if(powerShift %2 == 0 )
 						powerShift = powerShift - 2f;
@@ -145,7 +145,7 @@ public class BikeFuel : MonoBehaviour
 					ObjectivesManagerScript.timeSliderValue = (int)timeSliderValue;
 					// Inverted so the manager's bar rises with contact, e.g. a countdown of 40
 					// shows 60.
-					ObjectivesManagerScript.bustedSliderValue = 100- ((int)bustedSliderValue);
+					ObjectivesManagerScript.bustedSliderValue = 100- (int)bustedSliderValue;
 				
 			}
 			
@@ -186,7 +186,7 @@ public class BikeFuel : MonoBehaviour
 	             lastPosition = transform.position;		
 				
 				// Metres to kilometres, e.g. 1500 m gives 1.5. The objective completes at 2 km.
-				distanceKm = (distanceTravelled)/1000.0f;
+				distanceKm = distanceTravelled/1000.0f;
 				
 				if(distanceKm >= 2){
 					distanceKm = 0;

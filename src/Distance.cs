@@ -13,9 +13,9 @@ public class Distance : MonoBehaviour
 
 	public virtual void FixedUpdate ()
 	{
-		Vector3 position = (GetComponent<Rigidbody>().position);
+		Vector3 position = GetComponent<Rigidbody>().position;
 		Ray r = new Ray(position, Target_to_look_at.position - position);
-		RaycastHit hitInfo = new RaycastHit();
+		RaycastHit hitInfo;
 		// Tests only the target's own collider, so objects in between never block it; a miss keeps
 		// the last distance.
 		if( Target_to_look_at.GetComponent<Collider>().Raycast(r, out hitInfo, Mathf.Infinity))

@@ -20,8 +20,7 @@ public class PoliceLights : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		bool soundOn = PlayerInfo.soundOnn;
-		if (!soundOn) {
+		if (!PlayerInfo.soundOnn) {
 			// Zeroes the lights once when sound is off, then skips the blink timer entirely.
 			if(GetComponent<Light>().intensity > 0 || leftLight.intensity > 0)
 			{

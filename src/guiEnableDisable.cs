@@ -13,7 +13,7 @@ public class guiEnableDisable : MonoBehaviour {
         if(Input.GetKeyDown(KeyCode.P))
         {
             
-            Time.timeScale = (float)1;
+            Time.timeScale = 1;
         }
         if (Input.GetKeyDown(KeyCode.O))
         {
