@@ -14,7 +14,7 @@ public class BikeFuel : MonoBehaviour
 	/// <summary>
 	/// Fuel from 0 to 100, loaded from PlayerInfo.fuelValue in Awake and saved back in OnDestroy.
 	/// </summary>
-	private float powerShift = 100;
+	private float fuelLevel = 100;
 	private float vehicleSpeed;
 
 	
@@ -40,7 +40,7 @@ public class BikeFuel : MonoBehaviour
 	private void Awake()
 	{
 		
-		powerShift = PlayerInfo.fuelValue;
+		fuelLevel = PlayerInfo.fuelValue;
 	}
 
 	  void Start () {
@@ -79,24 +79,24 @@ public class BikeFuel : MonoBehaviour
 			
 			//for fuel decrement
 			if(vehicleSpeed > 1){
-				if(powerShift > 0){
-			powerShift = powerShift-Time.deltaTime;
+				if(fuelLevel > 0){
+			fuelLevel = fuelLevel-Time.deltaTime;
 					
-					if(powerShift %2 == 0 )
-						powerShift = powerShift - 2f;
+					if(fuelLevel %2 == 0 )
+						fuelLevel = fuelLevel - 2f;
 					
 				}
 			}
 			
 			// The tank refills to 100 before the flags are raised, and the manager deletes the
 			// vehicle on isVehicleFuelEmpty.
-			if(powerShift < 1){
-				powerShift = 100;
+			if(fuelLevel < 1){
+				fuelLevel = 100;
 				UIManager.bikeFuel = true;
 				ObjectivesManagerScript.isVehicleFuelEmpty = true;
 			}
 			
-			fuelSlider.value = powerShift;
+			fuelSlider.value = fuelLevel;
 		
 		}
 		
@@ -421,7 +421,7 @@ public class BikeFuel : MonoBehaviour
 
 			// The next BikeFuel instance starts from this in Awake. The cast truncates, e.g. 57.8
 			// is saved as 57.
-			PlayerInfo.fuelValue = (int) powerShift;
+			PlayerInfo.fuelValue = (int) fuelLevel;
 		
 	}
 
