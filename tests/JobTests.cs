@@ -6,7 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of shared/JOBS.md, in its order, through the example's scene.</summary>
+/// <summary>
+/// One test for each thing the scripts do, in the order they come up in play, through the example's
+/// scene.
+/// </summary>
 public class JobTests : FreshRun
 {
 	[Fact]
